@@ -1,0 +1,96 @@
+using UnityEngine;
+
+public class Chain : MonoBehaviour {
+	
+	private Transform myTransform;
+
+	public float rotating;
+	public float speed;
+	public int count;
+
+	private int direction;
+	private float timer;
+	private float t;
+	
+	void Awake ()
+	{
+		myTransform = transform;
+	}
+
+	void OnEnable ()
+	{
+		// Reads speed, start delay and segment count in that order; the level data must match.
+		speed = float.Parse (Level.script.ReadFile ());
+		rotating = float.Parse (Level.script.ReadFile ());
+		count = int.Parse (Level.script.ReadFile ());
+
+		// Count must not exceed childCount, or GetChild throws.
+		for (int i = 0; i < count; i++)
+		{
+			Transform child = myTransform.GetChild (i);
+			child.gameObject.SetActive (true);
+			child.localPosition = Vector2.zero;
+		}
+		for (int i = count; i < myTransform.childCount; i++)
+		{
+			myTransform.GetChild (i).gameObject.SetActive (false);
+		}
+		direction = 1;
+		timer = MyVariables.currentTime + rotating;
+	}
+
+	// Update is called once per frame
+	void Update ()
+	{
+		if (timer > MyVariables.currentTime)
+		{
+			return;
+		}
+		float dist = speed * MyVariables.deltaTime;
+		if (direction > 0)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				Transform child = myTransform.GetChild (i);
+				Vector2 childPos = child.localPosition;
+				childPos.x += dist;
+				// Segment i stops at local x = i; when the last one stops, the chain retracts.
+				if (childPos.x >= i)
+				{
+					childPos.x = i;
+					if (i == count - 1)
+					{
+						direction = -1;
+						// Only segments with index >= t move back, and t shrinks by dist each
+						// frame. With count 3, segment 2 retracts alone until t drops below 1,
+						// then joins segment 1 at x = 1.
+						t = count - 1;
+					}
+				}
+				child.localPosition = childPos;
+			}
+		}
+		else
+		{
+			for (int i = 0; i < count; i++)
+			{
+				if (i >= t)
+				{
+					Transform child = myTransform.GetChild (i);
+					Vector2 childPos = child.localPosition;
+					childPos.x -= dist;
+					if (childPos.x <= 0)
+					{
+						childPos.x = 0;
+						if (i == count - 1)
+						{
+							direction = 1;
+						}
+					}
+					child.localPosition = childPos;
+				}
+			}
+			t -= dist;
+		}
+	}
+}

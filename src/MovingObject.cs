@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public class MovingObject : MonoBehaviour
+{
+    public bool isNode;
+    public float timeMax;
+    public float timeStarting;
+    public float timeCurrent;
+    public Vector2 positionStarting;
+    public Vector2 positionCurrent;
+    public Vector2 delta;
+    int direction;
+    Transform myTransform;
+    Transform myTransformBar;
+
+    void Awake()
+    {
+        myTransform = transform;
+        myTransformBar = myTransform.GetChild(0);
+    }
+    void OnEnable()
+    {
+        // Reads its own four parameters from the level file, so record order must match.
+        Level.script.isNode = isNode;
+        delta.x = float.Parse(Level.script.ReadFile());
+        delta.y = float.Parse(Level.script.ReadFile());
+        timeStarting = float.Parse(Level.script.ReadFile());
+        timeMax = float.Parse(Level.script.ReadFile());
+        timeCurrent = timeStarting;
+        positionCurrent = MyVariables.script.VECTOR3_ZERO;
+        direction = 1;
+    }
+    void Update()
+    {
+        // The bar moves back and forth along delta for timeMax seconds each way, starting
+        // timeStarting seconds in.
+        float k = direction * MyVariables.deltaTime;
+        timeCurrent += k;
+        positionCurrent += k * delta;
+        myTransformBar.localPosition = positionCurrent;
+        if (direction > 0)
+        {
+            if (timeCurrent >= timeMax)
+            {
+                direction = -1;
+            }
+        }
+        else
+        {
+            if (timeCurrent <= 0)
+            {
+                direction = 1;
+            }
+        }
+    }
+}
