@@ -165,6 +165,7 @@ public static class Program
         {
             var button = Add<Button>(label, windows[0].gameObject);
             button.targetGraphic = Add<Text>(label, button.gameObject);
+            ((Text)button.targetGraphic).fontSize = 37;
             game.LanguageEng[i] = button.targetGraphic.gameObject;
             game.LanguageRus[i] = Add<Text>(i == 0 ? "Уровни" : "Настройки", button.gameObject).gameObject;
         }
@@ -174,7 +175,6 @@ public static class Program
 
         menuLevel = Node("LevelScreen", root, false);
         var textArea = Add<Text>("TextArea", menuLevel);
-        textArea.fontSize = 37;
         var deathText = Add<Text>("DeathText", menuLevel);
         audio.musicToggle2 = Add<Toggle>("MusicToggle2", menuLevel);
 
