@@ -12,6 +12,7 @@ using UnityEngine.UI;
 public static class Program
 {
     const float FRAME = 0.02f;
+    static readonly string[] BUTTONS = { "level", "tutorial", "revive", "menu", "open", "music", "screen", "link" };
     static MyVariables variables;
     static Game game;
     static Audio audio;
@@ -127,6 +128,8 @@ public static class Program
         CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         Engine.Clear();
         Application.quitRequested = false;
+        // A new start: the game's static clocks begin at 0, as in a new process.
+        MyVariables.currentTime = MyVariables.currentTimeUnscaled = MyVariables.currentTimeReal = 0;
         Prefabs();
         var root = Node("Scene", null, false);
         variables = Add<MyVariables>("MyVariables", root);
@@ -212,6 +215,10 @@ public static class Program
         string arg = words.Length > 1 ? words[1] : "";
         float seconds = 1;
         WindowMove shown = windows.FirstOrDefault(w => w.gameObject.activeInHierarchy);
+        if (BUTTONS.Contains(words.FirstOrDefault()) && !variables.myGraphicRaycaster.enabled)
+        {
+            return "Input is off while a window fades.";
+        }
         switch (words.FirstOrDefault())
         {
             case "level":

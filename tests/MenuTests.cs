@@ -119,7 +119,7 @@ public class MenuTests
     [Fact]
     public void EditorContextMenusFixFontsAndListOddWindows()
     {
-        Program.Run("wait 0.1");
+        Program.Run("wait 1");
         Assert.Equal(0, GameObject.FindObjectsOfType<GameObject>().First(g => g.name == "MobileBanner").GetComponent<Image>().color.a);
         Program.Run("contextmenu CheckMark");
         var label = Game.script.LanguageEng[0].GetComponent<Text>();
