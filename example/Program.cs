@@ -26,6 +26,7 @@ public static class Program
     public static void Main()
     {
         Load();
+        Console.WriteLine(Run("wait 1"));
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
@@ -122,7 +123,7 @@ public static class Program
         return sky.transform;
     }
 
-    /// <summary>A new start: the engine afresh, the prefabs, then the scene loaded.</summary>
+    /// <summary>A new start: the engine afresh, the prefabs, then the scene loaded and its first frame.</summary>
     public static void Load()
     {
         CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
@@ -206,6 +207,7 @@ public static class Program
         hero.hand.AddComponent<Hand>();
         (hero.losingWindow, hero.textArea, hero.deathText) = (losing, textArea, deathText);
         root.SetActive(true);
+        Engine.Frame(FRAME);
     }
 
     /// <summary>One typed command; returns the status.</summary>
