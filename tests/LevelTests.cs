@@ -209,7 +209,8 @@ public class LevelTests
         Run("wait 0.5");
         Assert.Equal((0f, 0f), (X(1), X(2)));
         Run("wait 1");
-        Assert.Equal((0.5f, 0.5f), (X(1), X(2)), (a, b) => System.Math.Abs(a.Item1 - b.Item1) + System.Math.Abs(a.Item2 - b.Item2) < 0.1f);
+        Assert.Equal(0.5f, X(1), 1);
+        Assert.Equal(0.5f, X(2), 1);
         Run("wait 1");
         Assert.Equal(1, X(1), 1);
         Assert.Equal(1.5f, X(2), 1);

@@ -1,7 +1,6 @@
 // Stand-in for Unity's player loop, clocks, input and 2D triggers. Engine is host-only: the host
 // runs the frames with Engine.Frame and starts afresh with Engine.Clear.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
