@@ -208,18 +208,13 @@ public class LevelTests
         float X(int i) => chain.GetChild(i).localPosition.x;
         Run("wait 0.5");
         Assert.Equal((0f, 0f), (X(1), X(2)));
-        Run("wait 1");
-        Assert.Equal(0.5f, X(1), 1);
-        Assert.Equal(0.5f, X(2), 1);
-        Run("wait 1");
-        Assert.Equal(1, X(1), 1);
-        Assert.Equal(1.5f, X(2), 1);
-        Run("wait 1");
-        Assert.Equal(1, X(1), 1);
-        Assert.Equal(1.5f, X(2), 1);
-        Run("wait 1");
-        Assert.Equal(0.5f, X(1), 1);
-        Assert.Equal(0.5f, X(2), 1);
+        // Each second: moving out, segment 1 stopped at 1, segment 2 on its way back, both back.
+        foreach (var (one, two) in new[] { (0.5f, 0.5f), (1f, 1.5f), (1f, 1.5f), (0.5f, 0.5f) })
+        {
+            Run("wait 1");
+            Assert.Equal(one, X(1), 1);
+            Assert.Equal(two, X(2), 1);
+        }
         Assert.Equal(0, X(0));
     }
 
@@ -305,7 +300,7 @@ public class LevelTests
         Assert.False(bubble.activeSelf);
         Assert.Equal(angle + 180, portal.eulerAngles.z, 1);
         Material sky = CameraScript.script.sky0.GetComponent<Renderer>().material;
-        var brightness = Enumerable.Range(0, 80).Select(_ => { Run("wait 0.1"); return sky.GetColor("_EmisColor").r; }).ToList();
+        var brightness = Sample(400, () => sky.GetColor("_EmisColor").r);
         Assert.InRange(brightness.Min(), 0.25f, 0.35f);
         Assert.InRange(brightness.Max(), 0.95f, 1.05f);
     }
