@@ -33,9 +33,9 @@ namespace UnityEngine
                 mb.awoken = true;
                 Call(mb, "Awake");
             }
-            if (!mb.live && mb.Live)
+            if (!mb.onEnableSent && mb.Live)
             {
-                mb.live = true;
+                mb.onEnableSent = true;
                 Call(mb, "OnEnable");
             }
         }
@@ -61,7 +61,7 @@ namespace UnityEngine
         {
             foreach (var mb in go.components.OfType<MonoBehaviour>())
             {
-                mb.live = false;
+                mb.onEnableSent = false;
                 mb.StopAllCoroutines();
             }
             go.transform.children.ForEach(c => Deactivate(c.gameObject));

@@ -44,7 +44,7 @@ namespace UnityEngine
                 clone.gameObject = go;
                 if (clone is MonoBehaviour mb)
                 {
-                    (mb.awoken, mb.live, mb.started, mb.coroutines) = (false, false, false, new List<MonoBehaviour.Routine>());
+                    (mb.awoken, mb.onEnableSent, mb.started, mb.coroutines) = (false, false, false, new List<MonoBehaviour.Routine>());
                 }
                 go.Attach(clone);
             }
@@ -143,7 +143,7 @@ namespace UnityEngine
             public IEnumerator body;
             public bool done;
         }
-        internal bool awoken, live, started;
+        internal bool awoken, onEnableSent, started;
         internal List<Routine> coroutines = new List<Routine>();
 
         public void StartCoroutine(IEnumerator routine) => Begin(new Routine { body = routine });
