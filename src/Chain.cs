@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class Chain : MonoBehaviour {
 	
@@ -20,8 +21,8 @@ public class Chain : MonoBehaviour {
 	void OnEnable ()
 	{
 		// Reads speed, start delay and segment count in that order; the level data must match.
-		speed = float.Parse (Level.script.ReadFile ());
-		rotating = float.Parse (Level.script.ReadFile ());
+		speed = float.Parse (Level.script.ReadFile (), CultureInfo.InvariantCulture);
+		rotating = float.Parse (Level.script.ReadFile (), CultureInfo.InvariantCulture);
 		count = int.Parse (Level.script.ReadFile ());
 
 		// Count must not exceed childCount, or GetChild throws.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 
 public class Level : MonoBehaviour
 {
@@ -90,10 +91,10 @@ public class Level : MonoBehaviour
     {
         // Reads the next record's position and rotation; the object's OnEnable may read further
         // lines through ReadFile.
-        pos.x = float.Parse(myFile.ReadLine());
-        pos.y = float.Parse(myFile.ReadLine());
+        pos.x = float.Parse(myFile.ReadLine(), CultureInfo.InvariantCulture);
+        pos.y = float.Parse(myFile.ReadLine(), CultureInfo.InvariantCulture);
         GameObject temp = Pool.GetFreeObject(int.Parse(txt), pos);
-        rotate.z = float.Parse(myFile.ReadLine());
+        rotate.z = float.Parse(myFile.ReadLine(), CultureInfo.InvariantCulture);
         temp.transform.eulerAngles = rotate;
         return temp.transform;
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class MovingObject : MonoBehaviour
 {
@@ -22,12 +23,12 @@ public class MovingObject : MonoBehaviour
     {
         // Reads its own four parameters from the level file, so record order must match.
         Level.script.isNode = isNode;
-        delta.x = float.Parse(Level.script.ReadFile());
-        delta.y = float.Parse(Level.script.ReadFile());
-        timeStarting = float.Parse(Level.script.ReadFile());
-        timeMax = float.Parse(Level.script.ReadFile());
+        delta.x = float.Parse(Level.script.ReadFile(), CultureInfo.InvariantCulture);
+        delta.y = float.Parse(Level.script.ReadFile(), CultureInfo.InvariantCulture);
+        timeStarting = float.Parse(Level.script.ReadFile(), CultureInfo.InvariantCulture);
+        timeMax = float.Parse(Level.script.ReadFile(), CultureInfo.InvariantCulture);
         timeCurrent = timeStarting;
-        positionCurrent = MyVariables.script.VECTOR3_ZERO;
+        positionCurrent = timeStarting * delta;
         direction = 1;
     }
     void Update()

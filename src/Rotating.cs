@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class Rotating : MonoBehaviour
 {
@@ -21,9 +22,9 @@ public class Rotating : MonoBehaviour
 	{
 		Level.script.isNode = isNode;
 		// Reads speed, start angle and count in this order.
-		speed = float.Parse (Level.script.ReadFile ());
-		rotatingStarting.z = float.Parse (Level.script.ReadFile ());
-		count = float.Parse (Level.script.ReadFile ());
+		speed = float.Parse (Level.script.ReadFile (), CultureInfo.InvariantCulture);
+		rotatingStarting.z = float.Parse (Level.script.ReadFile (), CultureInfo.InvariantCulture);
+		count = float.Parse (Level.script.ReadFile (), CultureInfo.InvariantCulture);
 		rotatingCurrent = rotatingStarting;
 
 		if (isCross)

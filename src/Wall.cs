@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class Wall : MonoBehaviour
 {
@@ -13,7 +14,7 @@ public class Wall : MonoBehaviour
 	private void OnEnable()
 	{
 		// The level file gives the wall's width; other axes stay 1.
-		size.x = float.Parse(Level.script.ReadFile());
+		size.x = float.Parse(Level.script.ReadFile(), CultureInfo.InvariantCulture);
 		myTransform.localScale = size;
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using admob;
 using UnityEngine;
@@ -65,6 +66,13 @@ public class LevelTests
         Assert.False(hero.stop);
         Run("tilt 0.2 0 0.5");
         Assert.True(hero.myPosition.x > 0);
+
+        // A phone with a decimal comma reads the level files alike.
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        Run("menu");
+        Run("level 21");
+        Assert.Equal(new Vector3(-3, 2.5f, 0), Pooled(3).transform.position);
+        Assert.Equal(1.5f, Pooled(3).transform.localScale.x);
     }
 
     [Fact]
@@ -278,6 +286,13 @@ public class LevelTests
         Assert.InRange(ys.Min(), -0.05f, 0.05f);
         Assert.InRange(ys.Max(), 0.95f, 1.05f);
         Assert.Equal(0, bar.localPosition.x);
+
+        // Level 16's bar starts half a second in, halfway along the same range.
+        Run("menu");
+        Run("level 16");
+        ys = Sample(150, () => bar.localPosition.y);
+        Assert.InRange(ys.Min(), -0.05f, 0.05f);
+        Assert.InRange(ys.Max(), 0.95f, 1.05f);
     }
 
     [Fact]
