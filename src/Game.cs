@@ -58,7 +58,7 @@ public class Game : MonoBehaviour
 		}
 		// Capped at 36 because buttons are indexed from 1 up to the saved level, so the array
 		// needs at least 37 entries.
-		if (level >= 37) level = 36;
+		if (level >= Level.MAX_LEVEL) level = 36;
 		
 		for(int i=1; i<=level; i++)
 		{

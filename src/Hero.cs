@@ -141,7 +141,7 @@ public class Hero : MonoBehaviour
             int a = PlayerPrefs.GetInt("level");
             Level.script.number++;
             // Saved progress only rises, and stays below level 37.
-            if (Level.script.number > a && Level.script.number < 37)
+            if (Level.script.number > a && Level.script.number < Level.MAX_LEVEL)
             {
                 PlayerPrefs.SetInt("level", Level.script.number);
             }
@@ -247,7 +247,7 @@ public class Hero : MonoBehaviour
                 {
                     nextLevel = false;
                     // Level 37 is the last and shows the ending screen instead of loading.
-                    if (Level.script.number == 37)
+                    if (Level.script.number == Level.MAX_LEVEL)
                     {
                         handTransform.gameObject.SetActive(false);
                         Level.script.endingScreen.Show();
