@@ -35,7 +35,7 @@ public class Pool : MonoBehaviour
 			
 			if (!go)
 			{
-				go = Instantiate (arrayResources[i], pos, MyVariables.nullQuaternion) as GameObject;
+				go = Instantiate (arrayResources[i], pos, MyVariables.nullQuaternion);
 				go.name = i.ToString ();
 				array[i,t] = go;
 				go.SetActive (true);

@@ -20,15 +20,15 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            GameObject copy = Copy((GameObject)original, null);
+            GameObject copy = Copy(original as GameObject, null);
             copy.transform.position = position;
             if (copy.activeInHierarchy)
             {
                 Engine.Activate(copy);
             }
-            return copy;
+            return copy as T;
         }
         static GameObject Copy(GameObject original, Transform parent)
         {
