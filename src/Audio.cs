@@ -14,8 +14,7 @@ public class Audio : MonoBehaviour
     void Awake()
     {
         // Preference stores a bool via ToString, so only "True" enables the flag.
-        var temp = PlayerPrefs.GetString("Music");
-        if (temp == "True")
+        if (PlayerPrefs.GetString("Music") == "True")
         {
             musicFlag = true;
         }

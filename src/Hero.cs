@@ -19,7 +19,7 @@ public class Hero : MonoBehaviour
     Vector2 delta;
     Vector3 rotate;
     Animator animatorHand;
-    float DELTA_SPEED = 30;
+    const float DELTA_SPEED = 30;
     float speed;
     bool nextLevel;
     bool ad;
@@ -62,7 +62,6 @@ public class Hero : MonoBehaviour
     }
     void GetInfo()
     {
-        float userAngle;
         // Tilt changes velocity using unscaled time, so steering still reacts while time is
         // scaled.
         float speedDelta = MyVariables.deltaTimeUnscaled * DELTA_SPEED;
@@ -105,8 +104,7 @@ public class Hero : MonoBehaviour
             delta.y = -4;
         }
         // The hero faces its direction of travel.
-        userAngle = Mathf.Atan2(delta.y, delta.x) * Mathf.Rad2Deg;
-        rotate.z = userAngle;
+        rotate.z = Mathf.Atan2(delta.y, delta.x) * Mathf.Rad2Deg;
         myTransform.eulerAngles = rotate;
     }
     Vector3 Accel()
