@@ -47,11 +47,11 @@ public class Audio : MonoBehaviour
         }
         while (true)
         {
-            var ran = Random.Range(0, maximum);
+            var track = Random.Range(0, maximum);
             // Avoids repeating the last track unless just one is available.
-            if (last != ran || maximum < 2)
+            if (last != track || maximum < 2)
             {
-                last = ran;
+                last = track;
                 break;
             }
         }

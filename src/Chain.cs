@@ -11,7 +11,7 @@ public class Chain : MonoBehaviour {
 
 	private int direction;
 	private float timer;
-	private float t;
+	private float retractFrom;
 	
 	void Awake ()
 	{
@@ -62,10 +62,10 @@ public class Chain : MonoBehaviour {
 					if (i == count - 1)
 					{
 						direction = -1;
-						// Only segments with index >= t move back, and t shrinks by dist each
-						// frame. With count 3, segment 2 retracts alone until t drops below 1,
+						// Only segments with index >= retractFrom move back, and it shrinks by dist each
+						// frame. With count 3, segment 2 retracts alone until it drops below 1,
 						// then joins segment 1 at x = 1.
-						t = count - 1;
+						retractFrom = count - 1;
 					}
 				}
 				child.localPosition = childPos;
@@ -75,7 +75,7 @@ public class Chain : MonoBehaviour {
 		{
 			for (int i = 0; i < count; i++)
 			{
-				if (i >= t)
+				if (i >= retractFrom)
 				{
 					Transform child = myTransform.GetChild (i);
 					Vector2 childPos = child.localPosition;
@@ -91,7 +91,7 @@ public class Chain : MonoBehaviour {
 					child.localPosition = childPos;
 				}
 			}
-			t -= dist;
+			retractFrom -= dist;
 		}
 	}
 }

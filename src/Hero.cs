@@ -65,9 +65,9 @@ public class Hero : MonoBehaviour
         // Tilt changes velocity using unscaled time, so steering still reacts while time is
         // scaled.
         float speedDelta = MyVariables.deltaTimeUnscaled * DELTA_SPEED;
-        Vector3 temp = Accel();
-        float x = temp.x;
-        float y = temp.y;
+        Vector3 acceleration = Accel();
+        float x = acceleration.x;
+        float y = acceleration.y;
         // Tilt is clamped to 0.4 per axis, and velocity to 4 per axis.
         if (x > 0.4f)
         {
@@ -136,10 +136,10 @@ public class Hero : MonoBehaviour
         stop = true;
         if (collider.tag == "PORTAL")
         {
-            int a = PlayerPrefs.GetInt("level");
+            int savedLevel = PlayerPrefs.GetInt("level");
             Level.script.number++;
             // Saved progress only rises, and stays below level 37.
-            if (Level.script.number > a && Level.script.number < Level.MAX_LEVEL)
+            if (Level.script.number > savedLevel && Level.script.number < Level.MAX_LEVEL)
             {
                 PlayerPrefs.SetInt("level", Level.script.number);
             }
@@ -176,8 +176,8 @@ public class Hero : MonoBehaviour
             float speed = 5;
             // Moves toward the portal at 5 units per second of unscaled time, snapping when the
             // next step would overshoot.
-            float temp = speed * MyVariables.deltaTimeUnscaled;
-            if (temp >= dz)
+            float step = speed * MyVariables.deltaTimeUnscaled;
+            if (step >= dz)
             {
                 myPosition = portalPosition;
                 myTransform.position = myPosition;
@@ -233,13 +233,13 @@ public class Hero : MonoBehaviour
         {
             yield return null;
             float dz = Vector2.Distance(myPosition, Level.script.heroPos);
-            float temp = speed * MyVariables.deltaTimeUnscaled;
+            float step = speed * MyVariables.deltaTimeUnscaled;
             // The ad fires once the hero is halfway back.
             if (ad && dz <= speed / 2)
             {
                 Adv();
             }
-            if (temp >= dz)
+            if (step >= dz)
             {
                 if (nextLevel)
                 {

@@ -39,8 +39,8 @@ public class Level : MonoBehaviour
         Pool.DisableAll();
         // The level file holds the top height, then records of type id, x, y, rotation and any
         // component data, ending at *ENVIRONMENT*.
-        TextAsset t = Resources.Load("Levels/" + number) as TextAsset;
-        myFile = new StringReader(t.text);
+        TextAsset levelAsset = Resources.Load("Levels/" + number) as TextAsset;
+        myFile = new StringReader(levelAsset.text);
         yMax = int.Parse(myFile.ReadLine());
         // Adds the camera half-height so the top of the level can scroll fully into view.
         yMax += CameraScript.script.height;
@@ -53,7 +53,7 @@ public class Level : MonoBehaviour
                 {
                     break;
                 }
-                Transform transform = PutObject(text);
+                Transform placed = PutObject(text);
                 // isNode is set by the spawned object's OnEnable; following records up to *NODE*
                 // attach to its first child.
                 if (isNode)
@@ -68,7 +68,7 @@ public class Level : MonoBehaviour
                         }
                         Transform node = PutObject(text);
                         // Children sit at the moving bar's origin and move with it.
-                        node.SetParent(transform.GetChild(0));
+                        node.SetParent(placed.GetChild(0));
                         node.localPosition = MyVariables.script.VECTOR3_ZERO;
                     }
                 }
@@ -93,10 +93,10 @@ public class Level : MonoBehaviour
         // lines through ReadFile.
         pos.x = float.Parse(myFile.ReadLine(), CultureInfo.InvariantCulture);
         pos.y = float.Parse(myFile.ReadLine(), CultureInfo.InvariantCulture);
-        GameObject temp = Pool.GetFreeObject(int.Parse(txt), pos);
+        GameObject go = Pool.GetFreeObject(int.Parse(txt), pos);
         rotate.z = float.Parse(myFile.ReadLine(), CultureInfo.InvariantCulture);
-        temp.transform.eulerAngles = rotate;
-        return temp.transform;
+        go.transform.eulerAngles = rotate;
+        return go.transform;
     }
     public string ReadFile()
     {

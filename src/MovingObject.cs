@@ -35,9 +35,9 @@ public class MovingObject : MonoBehaviour
     {
         // The bar moves back and forth along delta for timeMax seconds each way, starting
         // timeStarting seconds in.
-        float k = direction * MyVariables.deltaTime;
-        timeCurrent += k;
-        positionCurrent += k * delta;
+        float step = direction * MyVariables.deltaTime;
+        timeCurrent += step;
+        positionCurrent += step * delta;
         myTransformBar.localPosition = positionCurrent;
         if (direction > 0)
         {

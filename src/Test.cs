@@ -54,8 +54,8 @@ public class Test : MonoBehaviour
 			if (obj.GetComponent<WindowMove> ())
 			{
 				// Only prints windows whose scale differs from 1.2, 1.2, 1; nothing is changed.
-				var sca = new Vector3(1.2f, 1.2f, 1f);
-				if (obj.transform.localScale != sca) print (obj);
+				var scale = new Vector3(1.2f, 1.2f, 1f);
+				if (obj.transform.localScale != scale) print (obj);
 			}
 		 }
 	}
